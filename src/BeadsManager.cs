@@ -141,6 +141,10 @@ public class BeadsManager : MonoBehaviour {
         gamePlayMusic.gameObject.GetComponent<Animator>().enabled = false;
         GameOverMusic.enabled = true;
         GameOverMusic.gameObject.GetComponent<Animator>().enabled = true;
+        if (PlayerPrefs.GetInt("Score") > PlayerPrefs.GetInt("BestScore"))
+        {
+            PlayerPrefs.SetInt("BestScore", PlayerPrefs.GetInt("Score"));
+        }
         GameOverDialogue.SetActive(true);
     }
 

@@ -91,6 +91,7 @@ public class HurdleScript:MonoBehaviour
             collision.transform.GetChild(0).gameObject.SetActive(true);
 			HurdleHealth -= 1;
 			hurdleHealth.text = HurdleHealth.ToString();
+			PlayerPrefs.SetInt("Score", PlayerPrefs.GetInt("Score") + 1);
 
 			// Destroy is deferred to the end of the frame, so the bead-bank step below still runs
 			// on the breaking hit.
