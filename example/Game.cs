@@ -99,7 +99,7 @@ public static class Game
 			+ " head=" + bm.snakeHead.transform.position.x.ToString("F2", CultureInfo.InvariantCulture)
 			+ " shown=" + string.Join(",", shown)
 			+ (bm.GameOverDialogue.activeInHierarchy ? " over=" + over.ScoreText.text + "/" + over.BestScoreText.text : "")
-			+ (over.oneMoreLifeBttn.activeInHierarchy && bm.GameOverDialogue.activeInHierarchy ? " countdown=" + over.oneMoreLifeText.text : "")
+			+ (over.oneMoreLifeBttn.activeInHierarchy ? " countdown=" + over.oneMoreLifeText.text : "")
 			+ " music=" + string.Join(",", music)
 			+ (gm.mainMusic.mute ? " muted" : "");
 	}

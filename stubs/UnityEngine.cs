@@ -254,7 +254,7 @@ namespace UnityEngine
 					Collider2D a = colliders[i], b = colliders[j];
 					if (a.gameObject == b.gameObject || !a.Overlaps(b)) continue;
 					now.Add((a, b));
-					if (touching.Contains((a, b)) || touching.Contains((b, a)) || !a.enabled || !b.enabled || a.destroyed || b.destroyed) continue;
+					if (touching.Contains((a, b)) || touching.Contains((b, a)) || !a.enabled || !b.enabled) continue;
 					if (a.isTrigger || b.isTrigger)
 					{
 						Message(a.gameObject, "OnTriggerEnter2D", b);
