@@ -98,7 +98,7 @@ public class BeadsManager : MonoBehaviour {
         // is cleared at the end, so the block runs only once per ad.
         if (RewadedVideoDone)
         {
-            PlayerPrefs.SetString(GameManager._SceneName,GameManager.GameOverScene);
+            PlayerPrefs.SetString(GameManager._SceneName,GameManager.GamePlayScene);
             snakeHead.GetComponent<SnakeMovement>().min_X = -3.28f;
             snakeHead.GetComponent<SnakeMovement>().max_X = 3.28f;
             // Only revives when the snake is down to the single bead added on game over. That bead

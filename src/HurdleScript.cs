@@ -44,7 +44,7 @@ public class HurdleScript:MonoBehaviour
 
 	void Update()
 	{
-        // The sprite steps up every 7 health points, from one (7 or less) to six (42 or less).
+        // The sprite steps up every 7 health points, from one (7 or less) to six (above 35).
         if (HurdleHealth <= 7)
         {
             GetComponent<SpriteRenderer>().sprite = one;
@@ -69,7 +69,7 @@ public class HurdleScript:MonoBehaviour
         {
             GetComponent<SpriteRenderer>().sprite = six;
         }
-        else if (HurdleHealth >= 49)
+        else if (HurdleHealth >= 43)
         {
             GetComponent<SpriteRenderer>().sprite = six;
         }

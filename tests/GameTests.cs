@@ -159,6 +159,7 @@ public class GameTests
 		Game.Run("tap");
 		Game.Run("frames 10");
 		Assert.True(chain.GetChild(0).position.y > y);
+		Assert.True(bm.scoreText.gameObject.activeInHierarchy);
 	}
 
 	[Fact]
