@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
 		// PlayerPrefs.GetInt returns 0 for a missing key, so a first launch starts unmuted. Alpha
 		// 80 dims the music button while muted.
 		if (PlayerPrefs.GetInt ("isMute") == 0) {
-			MusicOffBttn.GetComponent<Image> ().color = new Color32 ((byte)255, (byte)255, (byte)255, (byte)255);
+			MusicOffBttn.GetComponent<Image> ().color = new Color32 (255, 255, 255, 255);
 			gameMusic.mute = false;
 			mainMusic.mute = false;
 			gameOverMusic.mute = false;
@@ -58,7 +58,7 @@ public class GameManager : MonoBehaviour
 
 		}
 		if (PlayerPrefs.GetInt ("isMute") == 1) {
-			MusicOffBttn.GetComponent<Image> ().color = new Color32 ((byte)255, (byte)255, (byte)255, (byte)80);
+			MusicOffBttn.GetComponent<Image> ().color = new Color32 (255, 255, 255, 80);
 			gameMusic.mute = true;
 			mainMusic.mute = true;
 			gameOverMusic.mute = true;
@@ -175,7 +175,7 @@ public class GameManager : MonoBehaviour
 		isMute = !isMute;
 		if (isMute)
 		{
-			MusicOffBttn.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)80);
+			MusicOffBttn.GetComponent<Image>().color = new Color32(255, 255, 255, 80);
 			gameMusic.mute = true;
 			mainMusic.mute = true;
 			gameOverMusic.mute = true;
@@ -184,7 +184,7 @@ public class GameManager : MonoBehaviour
 		}
 		if (!isMute)
 		{
-			MusicOffBttn.GetComponent<Image>().color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
+			MusicOffBttn.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
 			gameMusic.mute = false;
 			mainMusic.mute = false;
 			gameOverMusic.mute = false;
