@@ -9,7 +9,7 @@ public class HurdleManager : MonoBehaviour {
 	/// <summary>
 	/// Y of the next spawn. With hurdle_gap 20, hurdles land at 35, 55, 75.
 	/// </summary>
-	private int hurdleFirstPos = 35;
+	private int nextHurdlePos = 35;
 	private int randomNum;
 
 	private GameObject randomHurdle;
@@ -35,16 +35,16 @@ public class HurdleManager : MonoBehaviour {
 		// least two entries.
 		randomNum = UnityEngine.Random.Range(1, Hurdle.Length);
 		randomHurdle = Hurdle[randomNum];
-		GameObject tempObj = Instantiate(randomHurdle, new Vector2(0, hurdleFirstPos), Quaternion.identity);
-		tempObj.transform.SetParent(HurdleParent.transform);
-		hurdleFirstPos += hurdle_gap;
+		GameObject hurdle = Instantiate(randomHurdle, new Vector2(0, nextHurdlePos), Quaternion.identity);
+		hurdle.transform.SetParent(HurdleParent.transform);
+		nextHurdlePos += hurdle_gap;
 	}
 		
 
 	public void SpawnFirstHurdle()
 	{ 
-		GameObject tempObj = Instantiate(Hurdle[0]) as GameObject;
-		tempObj.transform.position = new Vector2 (0, 15f);
-		tempObj.transform.SetParent(HurdleParent.transform);
+		GameObject hurdle = Instantiate(Hurdle[0]);
+		hurdle.transform.position = new Vector2 (0, 15f);
+		hurdle.transform.SetParent(HurdleParent.transform);
 	}
 }
