@@ -77,7 +77,7 @@ public class BeadsManager : MonoBehaviour {
             MoveUpScript.startMoving = true;
             isDied = false;
         }
-        if (PlayerPrefs.GetString(GameManager._SceneName) == "GamePlay")
+        if (PlayerPrefs.GetString(GameManager._SceneName) == GameManager.GamePlayScene)
         {
             ShowScore();
             ActiveScoreOnFrstHurdle();
@@ -243,7 +243,7 @@ public class BeadsManager : MonoBehaviour {
     /// </summary>
     public void spawnSnakeBeads()
     {
-        GameObject bead = Instantiate(newBeadPrefab, new Vector3((BeadsParent.transform.GetChild(BeadsParent.transform.childCount - 1)).transform.position.x, (BeadsParent.transform.GetChild(i)).transform.position.y - Beads_Offset, transform.position.z), Quaternion.identity);
+        GameObject bead = Instantiate(newBeadPrefab, new Vector3(BeadsParent.transform.GetChild(BeadsParent.transform.childCount - 1).position.x, BeadsParent.transform.GetChild(i).position.y - Beads_Offset, transform.position.z), Quaternion.identity);
         bead.transform.SetParent(BeadsParent.transform);
         bead.GetComponent<TailScript>().player = BeadsParent.transform.GetChild(i);
         i += 1;
