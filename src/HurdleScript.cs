@@ -65,11 +65,7 @@ public class HurdleScript:MonoBehaviour
         {
             GetComponent<SpriteRenderer>().sprite = five;
         }
-        else if (HurdleHealth <= 42)
-        {
-            GetComponent<SpriteRenderer>().sprite = six;
-        }
-        else if (HurdleHealth >= 43)
+        else
         {
             GetComponent<SpriteRenderer>().sprite = six;
         }
